@@ -1,0 +1,26 @@
+using iTextSharp.text;
+using iTextSharp.text.pdf;
+
+namespace MelraTec.Modules
+{
+    public class PdfPageEvent : PdfPageEventHelper
+    {
+        private string Template { get; set; }
+
+        public PdfPageEvent(string template)
+        {
+            Template = template;
+        }
+        /// <summary>
+        /// Draws page 1 of the template PDF beneath the content of every new page.
+        /// </summary>
+        public override void OnStartPage(PdfWriter writer, Document document)
+        {            
+            PdfReader reader = new PdfReader(Template);
+            PdfContentByte cb = writer.DirectContentUnder;
+            var page = writer.GetImportedPage(reader, 1);
+            
+            cb.AddTemplate(page, 0, 0);            
+        }
+    }
+}

@@ -1,0 +1,64 @@
+namespace MelraTec.Services
+{
+    using System;
+    using System.IO;
+    using Travelport.Smartpoint.Helpers.UI;
+    using System.Data.SqlServerCe;
+    using MelraTec.TravelData;
+    using Travelport.TravelData;
+
+    public class BookingFileProgrammaticSsrService
+    {
+        public void GetData(SSRRemarkItem item)
+        {
+            SqlCeConnection sqlEditorViewModel = null;
+
+            try
+            {
+                var gdsConnection = UIHelper.Instance.CurrentTEControl.Connection.ConnectionType.Gds;
+
+                // for the programmatic SSR codes use the TravelData.sdf cache instead
+                // it should have the more curated list of SSR codes for Apollo and Worldspan
+                var travelDataCacheFilePath = Path.Combine(new string[]
+                                        {
+                                            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                                            @"Travelport",
+                                            @"TravelData",
+                                            @"cache",
+                                            @"Traveldata.sdf"
+                                        });
+                
+                using (SqlCeCommand cmd = new SqlCeCommand())
+                {
+                    string dbpath = Path.Combine(travelDataCacheFilePath);
+                    sqlEditorViewModel = new SqlCeConnection("datasource=" + dbpath);
+                }
+
+                sqlEditorViewModel.Open();
+
+                using (SqlCeCommand cmd = new SqlCeCommand())
+                {
+                    var index = gdsConnection == Gds.Apollo ? "V" : "G";
+                    cmd.Connection = sqlEditorViewModel;
+                    cmd.CommandText = "SELECT * from SpecialServiceRequests WHERE CoreSystem= @GdsSys AND Code = @Code";
+                    cmd.Parameters.AddWithValue("@GdsSys", index);
+                    cmd.Parameters.AddWithValue("@Code", item.BookingFileRemark.Code);
+                    cmd.Prepare();
+
+                    using (SqlCeDataReader objReader = cmd.ExecuteReader(System.Data.CommandBehavior.SingleRow))
+                    {
+                        if (objReader.Read())
+                        {
+                            item.Type = objReader["Type"].ToString();
+                            item.Text = objReader["Description"].ToString();
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using Travelport.TravelData;
+
+namespace MelraTec.TravelData
+{
+    public class ExtendedAirSegmentLeg
+	{
+		public AirSegmentLeg Leg { get; set; }
+		public TimeSpan LegDuration { get { return this.Leg.FlightDuration; } }
+
+		public AirSegmentLeg NextLeg { get; set; }  // Needed by PDF content
+		/// <summary>
+		/// Time from this leg's departure to the next leg's departure, zero on the last leg; for
+		/// example, 09:00 to 13:30 gives 4:30.
+		/// </summary>
+		public TimeSpan GroundDuration
+		{
+			get
+			{
+				if (NextLeg == null)
+					return TimeSpan.Zero;
+				return this.NextLeg.DepartureDate - this.Leg.DepartureDate;
+			}
+		}
+
+	}
+}
