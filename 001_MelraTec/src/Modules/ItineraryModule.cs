@@ -76,7 +76,7 @@ namespace MelraTec.Modules
 
         public void AddHtml(string html, Document document)
         {
-            var htmlWorker = new HTMLWorker(document);
+            var htmlWorker = new HtmlWorker(document);
             TextReader sr = new StringReader(html);
             htmlWorker.Parse(sr);
         }

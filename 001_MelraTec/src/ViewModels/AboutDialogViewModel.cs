@@ -6,9 +6,7 @@ namespace MelraTec.ViewModels
     using System.Windows;
     using Travelport.Smartpoint;
     using Travelport.MvvmHelper;
-    using Travelport.MvvmHelper.Input.Extensions;
     using Travelport.MvvmHelper.ViewModels;
-    using Travelport.Smartpoint.NativeMethods;
 
     public class AboutDialogViewModel : ViewModelBase
     {

@@ -15,7 +15,6 @@ namespace MelraTec.ViewModels
     using MelraTec.Modules;
     using MelraTec.Views;
     using Travelport.Smartpoint.Common;
-    using Travelport.Smartpoint.Controls;
     using Travelport.Smartpoint.Helpers.PNR;
     using Travelport.Smartpoint.Helpers.UI;
     using Travelport.TravelData;

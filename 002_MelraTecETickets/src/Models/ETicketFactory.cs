@@ -108,7 +108,7 @@ namespace MelraTec.ETickets.Models
 
         public void AddHtml(string html, Document document)
         {
-            var htmlWorker = new HTMLWorker(document);
+            var htmlWorker = new HtmlWorker(document);
 
             var reader = new StringReader(html);
             htmlWorker.Parse(reader);

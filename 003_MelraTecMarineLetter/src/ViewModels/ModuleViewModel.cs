@@ -274,7 +274,7 @@ namespace MelraTec.MarineLetter.ViewModels
                 PdfContentByte cont = writer.DirectContent;
                 // Font name and size come from the template's root attributes; the same size is
                 // used for the font and the content stream.
-                var baseFont = FontFactory.GetFont(xmlConfig.GetStrTemplateAttr("font-name"), xmlConfig.GetIntTemplateAttr("font-size"), iTextSharp.text.Color.BLACK).GetCalculatedBaseFont(false);
+                var baseFont = FontFactory.GetFont(xmlConfig.GetStrTemplateAttr("font-name"), xmlConfig.GetIntTemplateAttr("font-size"), iTextSharp.text.BaseColor.Black).GetCalculatedBaseFont(false);
                 cont.SetFontAndSize(baseFont, xmlConfig.GetIntTemplateAttr("font-size"));
 
                 cont.BeginText();

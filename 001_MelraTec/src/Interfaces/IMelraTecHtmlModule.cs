@@ -1,0 +1,7 @@
+namespace MelraTec.Interfaces
+{
+    public interface IMelraTecHtmlModule
+    {
+        void GenerateHTML();
+    }
+}

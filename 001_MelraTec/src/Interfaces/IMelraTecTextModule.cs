@@ -1,0 +1,7 @@
+namespace MelraTec.Interfaces
+{
+    public interface IMelraTecTextModule
+    {
+        void GenerateTEXT();
+    }
+}
