@@ -80,9 +80,7 @@ namespace MelraTec.MarineLetter.ViewModels
             set
             {
                 Fields["paxName"] = value;
-                // The event uses the dictionary key, not the property name, so WPF bindings on
-                // PaxName are not told of the change.
-                OnPropertyChanged("paxName");
+                OnPropertyChanged("PaxName");
             }
         }
 
@@ -98,7 +96,7 @@ namespace MelraTec.MarineLetter.ViewModels
             set
             {
                 Fields["jobTitle"] = value;
-                OnPropertyChanged("jobTitle");
+                OnPropertyChanged("JobTitle");
             }
         }
 
@@ -114,7 +112,7 @@ namespace MelraTec.MarineLetter.ViewModels
             set
             {
                 Fields["vessel"] = value;
-                OnPropertyChanged("vessel");
+                OnPropertyChanged("Vessel");
             }
         }
 
@@ -130,7 +128,7 @@ namespace MelraTec.MarineLetter.ViewModels
             set
             {
                 Fields["dateOfTravel"] = value;
-                OnPropertyChanged("dateOfTravel");
+                OnPropertyChanged("DateOfTravel");
             }
         }
 
@@ -146,7 +144,7 @@ namespace MelraTec.MarineLetter.ViewModels
             set
             {
                 Fields["route"] = value;
-                OnPropertyChanged("route");
+                OnPropertyChanged("Route");
             }
         }
 
@@ -162,7 +160,7 @@ namespace MelraTec.MarineLetter.ViewModels
             set
             {
                 Fields["destination"] = value;
-                OnPropertyChanged("destination");
+                OnPropertyChanged("Destination");
             }
         }
 
