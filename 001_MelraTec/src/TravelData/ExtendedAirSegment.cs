@@ -152,13 +152,20 @@ namespace MelraTec.TravelData
 			else
 				FlownCarrierCode = (Segment as AirSegment).Carrier.Code;
 
-			// The name found here, and by the FCN scan below, is replaced by the final assignment
-			// at the end of the constructor.
+			// The name found here is replaced by the assignment below it, and both by an FCN remark.
 			if (CarrierCodeOverride)
 			{
 				AirVendor carrierVendor = new AirVendor(FlownCarrierCode);
 				FlownCarrierName = carrierVendor.Name;
 			}
+
+			// The flown carrier name comes from the override vendor or the booked carrier, unless
+			// an FCN remark below names it.
+			if (flownVendorCodeOverride != null)
+				FlownCarrierName = flownVendorCodeOverride.Name;
+			else
+
+				FlownCarrierName = (Segment as AirSegment).Carrier.Name;
 
 			// Check for flown carrier name overrides
 			try
@@ -178,13 +185,6 @@ namespace MelraTec.TravelData
 			catch
 			{ }
 
-			// This runs last, so the flown carrier name always comes from the override vendor or
-			// the booked carrier.
-			if (flownVendorCodeOverride != null)
-				FlownCarrierName = flownVendorCodeOverride.Name;
-			else
-
-				FlownCarrierName = (Segment as AirSegment).Carrier.Name;
 		}
 	}
 }
