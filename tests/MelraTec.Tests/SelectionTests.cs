@@ -1,0 +1,43 @@
+using System.Linq;
+using MelraTec.ViewModels;
+using Xunit;
+
+namespace MelraTec.Tests
+{
+    public class SelectionTests
+    {
+        [Fact]
+        public void RemarkListSelectionIsTriStateAndTheLabelCountsTheSelected()
+        {
+            TestBooking.Import();
+            var remarks = new BookingFileItemViewModel { LabelType = "Associated Remarks", InstanceData = Instance.BookingData.AssocRemarkFields };
+            Assert.True(remarks.Selection);
+            Assert.Equal("Associated Remarks (3/3)", remarks.Label);
+
+            remarks.List[0].IsSelected = false;
+            Assert.Null(remarks.Selection);
+            Assert.Equal("Associated Remarks (2/3)", remarks.Label);
+
+            remarks.Selection = null;
+            Assert.False(remarks.Selection);
+            Assert.Equal("Associated Remarks (0/3)", remarks.Label);
+
+            remarks.Selection = true;
+            Assert.True(remarks.List.All(r => r.IsSelected));
+
+            var empty = new BookingFileItemViewModel { LabelType = "SSR Remarks", InstanceData = new System.Collections.ObjectModel.ObservableCollection<TravelData.BookingFileItem>() };
+            Assert.False(empty.Selection);
+        }
+
+        [Fact]
+        public void PassengerAndSegmentLabelsCountTheSelected()
+        {
+            var vm = TestBooking.Import();
+            Instance.BookingData.PassengerItems[1].IsSelected = false;
+            Instance.BookingData.SegmentItems[2].IsSelected = false;
+
+            Assert.Equal("Passengers (1/2)", vm.PassengersViewModel.PassengerLabel);
+            Assert.Equal("Segments (2/3)", vm.SegmentViewModel.SegmentLabel);
+        }
+    }
+}
