@@ -185,18 +185,14 @@ namespace Travelport.Smartpoint.Helpers.UI
         public SmartTerminalWindow CurrentSmartTerminalWindow { get; set; } = new SmartTerminalWindow();
         public bool IsMultiWindowLayout { get; set; }
 
-        /// <summary>Every message the plug-in has shown, oldest first.</summary>
-        public List<string> Messages { get; } = new List<string>();
-
+        /// <summary>A plain message goes to the trace, so that it reaches no WPF type.</summary>
         public void ShowMessageBox(string message)
         {
-            Messages.Add(message);
             System.Diagnostics.Trace.WriteLine(message);
         }
 
         public MessageBoxResult ShowMessageBox(string message, MessageBoxButton button, MessageBoxImage image)
         {
-            Messages.Add(message);
             return MessageBox.Show(message, "MelraTec", button, image);
         }
 

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -60,7 +59,7 @@ namespace MelraTec.Tests
             Assert.Equal("SMITH/JOHN MR", letter.PaxName);
             Assert.Equal("CHIEF ENGINEER", letter.JobTitle);
             Assert.Equal("SEA STAR", letter.Vessel);
-            Assert.Equal(new DateTime(2027, 3, 5).ToString("ddd d MMM yyyy"), letter.DateOfTravel);
+            Assert.Equal("Fri 5 Mar 2027", letter.DateOfTravel);
             Assert.Equal("LHR,JFK,LAX", letter.Route);
             Assert.Equal("LAX", letter.Destination);
             Assert.Equal(new[] { "PaxName", "DateOfTravel", "JobTitle", "Vessel", "Route", "Destination" }, changed);
