@@ -21,7 +21,7 @@ namespace MelraTec.Tests
         [InlineData("Itinerary.text")]
         public void ItineraryShowsTheSelectedPassengersAndSegments(string template)
         {
-            var vm = TestBooking.Import();
+            TestBooking.Import();
             Instance.BookingData.PassengerItems.Single(p => p.LastName == "JONES").IsSelected = false;
             Instance.BookingData.SegmentItems[1].IsSelected = false;
 
