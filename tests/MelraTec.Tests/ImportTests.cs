@@ -18,7 +18,7 @@ namespace MelraTec.Tests
         [Fact]
         public void BookingIsImportedAndASecondOneMergedByPassengerName()
         {
-            TestBooking.Import();
+            var ssrs = TestBooking.Import().SSRRemarkViewModel;
             Assert.Equal(new[] { "SMITH/JOHN MR - ABC123", "JONES/MARY MS - ABC123" }, Instance.BookingData.PassengerItems.Select(p => p.Content));
             Assert.Equal(3, Instance.BookingData.SegmentItems.Count);
             Assert.Equal(new[] { "MEET AT GATE", "FCC/AS", "FCN/ALASKA AIRLINES" }, Instance.BookingData.AssocRemarkFields.Select(r => r.Text));
@@ -29,8 +29,13 @@ namespace MelraTec.Tests
             {
                 RecordLocator = "DEF456",
                 Passengers = { new Person { LastName = "SMITH", FirstName = "JOHN MR" }, new Person { LastName = "BROWN", FirstName = "ANN MS" } },
+                ProgrammaticSsrs = { new BookingFileProgrammaticSsr { Code = "VGML" } },
             };
+            // The SSR list's label as a bound view reads it on each change the merge raises.
+            string label = null;
+            ssrs.PropertyChanged += (s, e) => { if (e.PropertyName == "Label") label = ssrs.Label; };
             new BookingFileReader().Process(second);
+            Assert.Equal("SSR Remarks (5/5)", label);
             new BookingFileReader().Process(TestBooking.Create());
 
             Assert.Equal(new[] { "SMITH/JOHN MR - ABC123,DEF456", "JONES/MARY MS - ABC123", "BROWN/ANN MS - DEF456" }, Instance.BookingData.PassengerItems.Select(p => p.Content));

@@ -9,14 +9,21 @@ namespace MelraTec.Tests
         [Fact]
         public void RemarkListSelectionIsTriStateAndTheLabelCountsTheSelected()
         {
-            TestBooking.Import();
-            var remarks = new BookingFileItemViewModel { LabelType = "Associated Remarks", InstanceData = Instance.BookingData.AssocRemarkFields };
+            var remarks = TestBooking.Import().AssocRemarkViewModel;
             Assert.True(remarks.Selection);
             Assert.Equal("Associated Remarks (3/3)", remarks.Label);
 
+            // What a bound view reads when the list view model says its count and select-all box changed.
+            string label = null;
+            bool? selection = true;
+            remarks.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == "Label") label = remarks.Label;
+                if (e.PropertyName == "Selection") selection = remarks.Selection;
+            };
             remarks.List[0].IsSelected = false;
-            Assert.Null(remarks.Selection);
-            Assert.Equal("Associated Remarks (2/3)", remarks.Label);
+            Assert.Null(selection);
+            Assert.Equal("Associated Remarks (2/3)", label);
 
             remarks.Selection = null;
             Assert.False(remarks.Selection);

@@ -123,9 +123,10 @@ namespace MelraTec.Tests
             var vm = (MainWindowViewModel)FormatterServices.GetUninitializedObject(typeof(MainWindowViewModel));
             vm.PassengersViewModel = new PassengersViewModel();
             vm.SegmentViewModel = new SegmentViewModel();
-            vm.AssocRemarkViewModel = new BookingFileItemViewModel();
+            vm.AssocRemarkViewModel = new BookingFileItemViewModel { LabelType = "Associated Remarks", InstanceData = Instance.BookingData.AssocRemarkFields };
             vm.UnAssocRemarkViewModel = new BookingFileItemViewModel();
             vm.GeneralRemarkViewModel = new BookingFileItemViewModel();
+            vm.SSRRemarkViewModel = new BookingFileItemViewModel { LabelType = "SSR Remarks", InstanceData = Instance.BookingData.SSRRemarkFields };
             Instance.MainWindow = new DialogWindow { DataContext = vm };
 
             new BookingFileReader().Process(bf);

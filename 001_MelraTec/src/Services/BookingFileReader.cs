@@ -94,10 +94,10 @@ namespace MelraTec.Services
                 Instance.BookingData.SSRRemarkFields.Add(item);
             }
 
-            // The SSR view model is not refreshed here, unlike the three remark lists.
             vm.AssocRemarkViewModel.UpdateItems();
             vm.UnAssocRemarkViewModel.UpdateItems();
             vm.GeneralRemarkViewModel.UpdateItems();
+            vm.SSRRemarkViewModel.UpdateItems();
 
             
 

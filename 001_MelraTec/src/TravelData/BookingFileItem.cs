@@ -1,6 +1,7 @@
 using System;
 using Travelport.MvvmHelper.ViewModels;
 using Travelport.TravelData;
+using MelraTec.ViewModels;
 
 namespace MelraTec.TravelData
 {
@@ -32,9 +33,9 @@ namespace MelraTec.TravelData
 			}
 			set
 			{
-				// Sets the field without a change notification, so bound views do not refresh on
-				// this change.
+				// Tells the item's list view model, so its count and select-all box refresh.
 				this.isSelected = value;
+				((BookingFileItemViewModel)InstanceVM).UpdateItems();
 				
 			}
 		}
