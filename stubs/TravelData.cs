@@ -1,8 +1,11 @@
 // Stand-in for the host's SDK (Travelport.TravelData): plain settable data classes for the booking
 // that the host reads from the terminal, with only the members the plug-in calls. The real host
-// fills them from its reservation system; here whoever drives the host sets them.
+// fills them from its reservation system; here whoever drives the host sets them. A vendor made from a
+// code takes its name from the host's TravelData cache, as the host's own does.
 using System;
 using System.Collections.Generic;
+using System.Data.SqlServerCe;
+using System.IO;
 using System.Linq;
 
 namespace Travelport.TravelData
@@ -71,10 +74,38 @@ namespace Travelport.TravelData
 
     public class AirVendor
     {
+        private string name;
+
         public AirVendor() { }
         public AirVendor(string code) { Code = code; }
         public string Code { get; set; }
-        public string Name { get; set; }
+
+        /// <summary>The name set on the vendor, else the carrier's name in the host's TravelData cache.</summary>
+        public string Name
+        {
+            get => name ?? (name = CarrierName(Code));
+            set => name = value;
+        }
+
+        private static string CarrierName(string code)
+        {
+            string cache = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Travelport", "TravelData", "cache", "Traveldata.sdf");
+            if (!File.Exists(cache))
+            {
+                return null;
+            }
+
+            using (var connection = new SqlCeConnection("datasource=" + cache))
+            using (var command = new SqlCeCommand { Connection = connection, CommandText = "SELECT Name FROM Carriers WHERE Code = @Code" })
+            {
+                connection.Open();
+                command.Parameters.AddWithValue("@Code", code);
+                using (var reader = command.ExecuteReader())
+                {
+                    return reader.Read() ? reader["Name"].ToString() : null;
+                }
+            }
+        }
     }
 
     public class HotelSegment : Segment

@@ -62,6 +62,11 @@ namespace MelraTec.Tests
             Assert.Equal(TimeSpan.FromHours(6.5), onward.FlightDuration);
             Assert.Equal(TimeSpan.FromHours(3.5), onward.Legs[0].GroundDuration);
             Assert.Equal(TimeSpan.Zero, onward.Legs[1].GroundDuration);
+
+            // With no FCN remark, the override carrier's name is the host's, from its TravelData cache.
+            var bf = TestBooking.Create();
+            bf.ItineraryRemarks.Add(new BookingFileRemark { SegmentNumber = 1, Text = "FCC/AS" });
+            Assert.Equal("Alaska Airlines", new ExtendedAirSegment(bf.Segments[0], bf).FlownCarrierName);
         }
 
         [Fact]
