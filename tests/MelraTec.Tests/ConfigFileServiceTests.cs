@@ -25,7 +25,7 @@ namespace MelraTec.Tests
                 Assert.Equal("Cruise", reread.GetConfigItem("Options", "DefaultTemplateName", string.Empty));
                 Assert.False(reread.GetConfigItem("Options", "PdfFormat", true));
                 Assert.Equal(15, reread.GetConfigItem("AutoPurge", "AgeOfFiles", 5));
-                Assert.Equal(5, reread.GetConfigItem("AutoPurge", "RunInterval", 5));
+                Assert.Equal(10, reread.GetConfigItem("AutoPurge", "RunInterval", 0));
                 Assert.Equal("x", reread.GetConfigItem("Missing", "Key", "x"));
                 Assert.Null(reread.GetConfigData("Missing"));
             }
