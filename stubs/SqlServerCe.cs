@@ -1,9 +1,17 @@
 // Replacement for SQL Server Compact (System.Data.SqlServerCe), which no registry serves here: the
-// members the plug-in calls, handing on to Mono.Data.Sqlite. The .sdf files it opens are SQLite files,
-// and connection strings stay "datasource=<path>".
+// members the plug-in calls, handing on to Mono.Data.Sqlite under Mono and, on Windows, to System.Data.SQLite,
+// which Mono's is a port of. The .sdf files it opens are SQLite files, and connection strings stay
+// "datasource=<path>".
 using System;
 using System.Data;
+#if SYSTEM_DATA_SQLITE
+using SqliteCommand = System.Data.SQLite.SQLiteCommand;
+using SqliteConnection = System.Data.SQLite.SQLiteConnection;
+using SqliteDataReader = System.Data.SQLite.SQLiteDataReader;
+using SqliteParameterCollection = System.Data.SQLite.SQLiteParameterCollection;
+#else
 using Mono.Data.Sqlite;
+#endif
 
 namespace System.Data.SqlServerCe
 {
