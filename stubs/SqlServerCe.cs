@@ -102,15 +102,17 @@ namespace System.Data.SqlServerCe
     public class SqlCeDataReader : IDisposable
     {
         private readonly SqliteDataReader inner;
+        private bool onRow;
 
         internal SqlCeDataReader(SqliteDataReader inner)
         {
             this.inner = inner;
         }
 
-        public object this[string name] => inner[name];
+        // As a data reader does, a column is read only from the row that Read moved to.
+        public object this[string name] => onRow ? inner[name] : throw new InvalidOperationException("No data exists for the row/column.");
 
-        public bool Read() => inner.Read();
+        public bool Read() => onRow = inner.Read();
 
         public void Dispose() => inner.Dispose();
     }

@@ -60,13 +60,17 @@ namespace MelraTec.Tests
             Assert.Equal("ALASKA AIRLINES", onward.FlownCarrierName);
             Assert.True(onward.CarrierCodeOverride);
             Assert.Equal(TimeSpan.FromHours(6.5), onward.FlightDuration);
-            Assert.Equal(TimeSpan.FromHours(3.5), onward.Legs[0].GroundDuration);
+            Assert.Equal(TimeSpan.FromHours(1), onward.Legs[0].GroundDuration);
             Assert.Equal(TimeSpan.Zero, onward.Legs[1].GroundDuration);
 
             // With no FCN remark, the override carrier's name is the host's, from its TravelData cache.
             var bf = TestBooking.Create();
             bf.ItineraryRemarks.Add(new BookingFileRemark { SegmentNumber = 1, Text = "FCC/AS" });
             Assert.Equal("Alaska Airlines", new ExtendedAirSegment(bf.Segments[0], bf).FlownCarrierName);
+
+            // A booking class with no name in ClassData.sdf has no flown class name.
+            ((AirSegment)bf.Segments[0]).BookingClass = "";
+            Assert.Equal(string.Empty, new ExtendedAirSegment(bf.Segments[0], bf).FlownClass);
         }
 
         [Fact]
@@ -92,6 +96,13 @@ namespace MelraTec.Tests
             var unknown = new SSRRemarkItem { BookingFileRemark = new BookingFileProgrammaticSsr { Code = "XXXX" } };
             new BookingFileProgrammaticSsrService().GetData(unknown);
             Assert.Null(unknown.Type);
+
+            // A description typed on an SSR that had none is kept, and a bound view is told.
+            string changed = null;
+            ssrs[3].PropertyChanged += (s, e) => changed = e.PropertyName;
+            ssrs[3].Description = "NO NUTS";
+            Assert.Equal("NO NUTS", ssrs[3].Description);
+            Assert.Equal("Description", changed);
         }
 
         [Fact]
@@ -106,12 +117,27 @@ namespace MelraTec.Tests
             Assert.Equal(new[] { "CITY VIEW" }, hotel.RoomType.Details);
             Assert.Equal(new[] { "CANCEL BY 6PM DAY OF ARRIVAL" }, hotel.CancellationPolicy);
 
+            // A room line from an RI remark is added once, however often the room type is read.
+            Instance.ConfigFileService.SetConfigItem("Options", "RoomRIDescRegex", "RI/(.*)");
+            hotel.BookingFile.ItineraryRemarks.Add(new BookingFileRemark { SegmentNumber = 3, Text = "RI/NON SMOKING" });
+            Assert.Equal(new[] { "CITY VIEW", "NON SMOKING" }, hotel.RoomType.Details);
+            Assert.Equal(new[] { "CITY VIEW", "NON SMOKING" }, hotel.RoomType.Details);
+
             var property = UIHelper.Instance.CurrentTEControl.Connection.Hotels.Single();
             property.Address = "10 RUE DE RIVOLI" + Environment.NewLine + "PARIS";
             ((HotelSegment)hotel.Segment).OptionalData[0].Description = "XYZ";
             HotelHelper.GetHotelData(hotel);
             Assert.Equal(new[] { "10 RUE DE RIVOLI", "PARIS" }, hotel.HotelAddressLines);
             Assert.Equal("XYZ", hotel.RoomType.Description);
+
+            // A hotel with no booked room code and no address at all still gets its name.
+            property.Address = null;
+            property.AddressLines = null;
+            ((HotelSegment)hotel.Segment).OptionalData.Clear();
+            HotelHelper.GetHotelData(hotel);
+            Assert.Equal("HARBOUR HOTEL", hotel.HotelName);
+            Assert.Empty(hotel.HotelAddressLines);
+            Assert.Null(hotel.RoomType.Code);
         }
 
         [Fact]

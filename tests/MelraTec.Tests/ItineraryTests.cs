@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Text;
+using iTextSharp.text;
 using iTextSharp.text.pdf;
 using MelraTec.Entities.Models;
 using MelraTec.Helpers;
@@ -52,6 +53,7 @@ namespace MelraTec.Tests
             vm.SelectedTemplate = new FileInfo(Path.Combine(TemplatesDir, "Itinerary.pdf"));
 
             string file = new PdfContentEngine().FileName;
+            string plain = Path.Combine(Path.GetTempPath(), "Plain.pdf");
             try
             {
                 Assert.Equal(Path.Combine(TestBooking.BinDir, "Pdf"), Path.GetDirectoryName(file));
@@ -59,11 +61,42 @@ namespace MelraTec.Tests
                 string page = Encoding.ASCII.GetString(reader.GetPageContent(1));
                 Assert.Contains("SMITH/JOHN MR", page);
                 Assert.Contains("1252345678901C1", page);
+
+                // A template without margins is reported and the PDF is still made.
+                File.Copy(Path.Combine(TemplatesDir, "Itinerary.pdf"), plain, true);
+                File.WriteAllText(plain + ".xml", File.ReadAllText(Path.Combine(TemplatesDir, "Itinerary.pdf.xml")).Replace(" Margins=\"36,36,36,36\"", ""));
+                vm.SelectedTemplate = new FileInfo(plain);
+                file = new PdfContentEngine().FileName;
+                Assert.Contains("SMITH/JOHN MR", Encoding.ASCII.GetString(new PdfReader(file).GetPageContent(1)));
             }
             finally
             {
                 File.Delete(file);
+                File.Delete(plain);
+                File.Delete(plain + ".xml");
             }
+        }
+
+        [Fact]
+        public void EveryPageHasTheTemplateUnderneathImportedOnce()
+        {
+            var output = new MemoryStream();
+            var document = new Document(PageSize.A4);
+            var writer = PdfWriter.GetInstance(document, output);
+            document.Open();
+            writer.PageEvent = new PdfPageEvent(Path.Combine(TemplatesDir, "Itinerary.pdf"));
+            writer.PageEvent.OnStartPage(writer, document);
+            document.Add(new Paragraph("one"));
+            document.NewPage();
+            document.Add(new Paragraph("two"));
+            document.Close();
+
+            var reader = new PdfReader(output.ToArray());
+            var templates = Enumerable.Range(1, reader.NumberOfPages)
+                .Select(n => reader.GetPageN(n).GetAsDict(PdfName.Resources).GetAsDict(PdfName.Xobject))
+                .SelectMany(x => x.Keys.Cast<PdfName>().Select(k => x.Get(k).ToString())).ToList();
+            Assert.Equal(2, templates.Count);
+            Assert.Single(templates.Distinct());
         }
 
         [Fact]

@@ -34,6 +34,7 @@ namespace MelraTec.Tests
 
             var empty = new BookingFileItemViewModel { LabelType = "SSR Remarks", InstanceData = new System.Collections.ObjectModel.ObservableCollection<TravelData.BookingFileItem>() };
             Assert.False(empty.Selection);
+            Assert.Equal("SSR Remarks (0/0)", new BookingFileItemViewModel { LabelType = "SSR Remarks" }.Label);
         }
 
         [Fact]

@@ -63,7 +63,7 @@ namespace MelraTec.Helpers
             catch
 			{
 				//chg 4/5/18 prop.AddressLines is sometimes empty
-				esegment.HotelAddressLines = prop.Address.Split(new string[] { Environment.NewLine }, StringSplitOptions.None).ToList();
+				esegment.HotelAddressLines = prop.Address?.Split(new string[] { Environment.NewLine }, StringSplitOptions.None).ToList() ?? new List<string>();
 			}
 
 
@@ -113,6 +113,10 @@ namespace MelraTec.Helpers
 
 					if (!newRoom)
 					{
+						// A line too short to hold a description and a code, such as a blank one, is no header.
+						if (currLine.Length < 4)
+							continue;
+
 						// Add a new room type and start capturing detail
 						if (currRoomType != null)
 						{
@@ -152,7 +156,7 @@ namespace MelraTec.Helpers
 			}
 
 			// Hotel description with room type attached to property HC segment
-			RoomType roomType = new RoomType() { Code	= (esegment.Segment as HotelSegment).OptionalData.Where(x => x.Code == "BT").FirstOrDefault().Description };
+			RoomType roomType = new RoomType() { Code	= (esegment.Segment as HotelSegment).OptionalData.Where(x => x.Code == "BT").FirstOrDefault()?.Description };
 
 			try
 			{

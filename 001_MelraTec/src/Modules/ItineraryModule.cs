@@ -45,7 +45,9 @@ namespace MelraTec.Modules
                 UIHelper.Instance.ShowMessageBox("Template Error: margins attribute not formatted correctly or is missing!!");
             }
 
-            document.SetMargins(margins.Left, margins.Right, margins.Top, margins.Bottom);
+            // After that message the document keeps its default margins.
+            if (margins != null)
+                document.SetMargins(margins.Left, margins.Right, margins.Top, margins.Bottom);
 
             // Several modules can write into the same document, so a later module starts a new
             // page instead of reopening it.

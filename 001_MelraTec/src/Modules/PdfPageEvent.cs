@@ -6,19 +6,21 @@ namespace MelraTec.Modules
     public class PdfPageEvent : PdfPageEventHelper
     {
         private string Template { get; set; }
+        private PdfReader Reader { get; set; }
 
         public PdfPageEvent(string template)
         {
             Template = template;
         }
         /// <summary>
-        /// Draws page 1 of the template PDF beneath the content of every new page.
+        /// Draws page 1 of the template PDF beneath the content of every new page; the template is
+        /// read and imported once, on the first page.
         /// </summary>
         public override void OnStartPage(PdfWriter writer, Document document)
         {            
-            PdfReader reader = new PdfReader(Template);
+            Reader = Reader ?? new PdfReader(Template);
             PdfContentByte cb = writer.DirectContentUnder;
-            var page = writer.GetImportedPage(reader, 1);
+            var page = writer.GetImportedPage(Reader, 1);
             
             cb.AddTemplate(page, 0, 0);            
         }

@@ -59,6 +59,10 @@ namespace MelraTec.Services
             {
                 throw;
             }
+            finally
+            {
+                sqlEditorViewModel?.Dispose();
+            }
         }
     }
 }

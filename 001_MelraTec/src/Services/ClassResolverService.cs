@@ -45,8 +45,7 @@ namespace MelraTec.Services
 
                     using (SqlCeDataReader objReader = cmd.ExecuteReader(System.Data.CommandBehavior.SingleRow))
                     {
-                        objReader.Read();
-                        return objReader["Name"].ToString();
+                        return objReader.Read() ? objReader["Name"].ToString() : string.Empty;
                     }
                 }
                 catch (Exception)

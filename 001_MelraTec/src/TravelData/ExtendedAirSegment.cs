@@ -132,10 +132,10 @@ namespace MelraTec.TravelData
 			{
 
 				// Remarks of the form FCC/<code> on this segment override the carrier code; the
-				// last match wins, and a remark without '/' stops the scan.
+				// last match wins.
 				foreach (BookingFileRemark bfr in BookingFile.ItineraryRemarks)
 				{
-					if (bfr.SegmentNumber == Segment.SegmentNumber && bfr.Text.StartsWith("FCC"))
+					if (bfr.SegmentNumber == Segment.SegmentNumber && bfr.Text.StartsWith("FCC/"))
 					{
 						flownVendorCodeOverride = new AirVendor(bfr.Text.Split(new char[] { '/' })[1]);
 
@@ -175,7 +175,7 @@ namespace MelraTec.TravelData
 				{
 					// Remarks of the form FCN/<name> on this segment give a carrier name, keeping
 					// the text after the first '/'.
-					if (bfr.SegmentNumber == Segment.SegmentNumber && bfr.Text.StartsWith("FCN"))
+					if (bfr.SegmentNumber == Segment.SegmentNumber && bfr.Text.StartsWith("FCN/"))
 					{
 						string[] text = bfr.Text.Split(new char[] { '/' });
 						FlownCarrierName = text[1];// remove front of '/`character

@@ -10,8 +10,8 @@ namespace MelraTec.TravelData
 
 		public AirSegmentLeg NextLeg { get; set; }  // Needed by PDF content
 		/// <summary>
-		/// Time from this leg's departure to the next leg's departure, zero on the last leg; for
-		/// example, 09:00 to 13:30 gives 4:30.
+		/// Time from this leg's arrival (departure plus flight time) to the next leg's departure,
+		/// zero on the last leg; for example, 09:00 plus 2:00 flying to 13:30 gives 2:30.
 		/// </summary>
 		public TimeSpan GroundDuration
 		{
@@ -19,7 +19,7 @@ namespace MelraTec.TravelData
 			{
 				if (NextLeg == null)
 					return TimeSpan.Zero;
-				return this.NextLeg.DepartureDate - this.Leg.DepartureDate;
+				return this.NextLeg.DepartureDate - this.Leg.DepartureDate - this.Leg.FlightDuration;
 			}
 		}
 

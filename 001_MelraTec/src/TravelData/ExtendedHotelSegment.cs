@@ -48,8 +48,8 @@ namespace MelraTec.TravelData
 		{
             get
             {
-				// Each read appends matching remark group 1 to Details again, so repeated reads
-				// repeat the lines; a null roomType is swallowed by the catch.
+				// Matching remark group 1 is added to Details once, however often this is read; a
+				// null roomType is swallowed by the catch.
 				try
 				{
 					// The regex comes from the Options section; group 1 must capture the text to
@@ -66,7 +66,7 @@ namespace MelraTec.TravelData
                             foreach (var r in remark)
                             {
 								Match m = Regex.Match(r.Text, riRegex);
-                                if (m.Success)
+                                if (m.Success && !this.roomType.Details.Contains(m.Groups[1].Value))
                                 {
 									this.roomType.Details.Add(m.Groups[1].Value);
                                 }

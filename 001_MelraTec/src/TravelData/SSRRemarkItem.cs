@@ -44,14 +44,8 @@ namespace MelraTec.TravelData
             set
             {
 
-				// The text is replaced only when some already exists, yet the change is signalled
-				// either way.
-				if (!string.IsNullOrEmpty(BookingFileRemark.Text))
-                {
-					BookingFileRemark.Text = value;
- 
-                }
-				OnPropertyChanged("Text");
+				BookingFileRemark.Text = value;
+				OnPropertyChanged("Description");
                 
             }
 		}

@@ -76,14 +76,16 @@ namespace MelraTec.ViewModels
             get
             {
                 int intTotal = 0;
+                int intSelected = 0;
                 if (InstanceData != null)
                 {
                     intTotal = InstanceData.Count;
+                    intSelected = SelectedItems.Count;
                 }
 
                 // For example, LabelType "Segments" with 2 of 5 items selected gives "Segments
                 // (2/5)".
-                return $"{LabelType} ({SelectedItems.Count}/{intTotal})";
+                return $"{LabelType} ({intSelected}/{intTotal})";
             }
         }
 

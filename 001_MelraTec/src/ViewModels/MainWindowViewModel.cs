@@ -204,8 +204,8 @@ namespace MelraTec.ViewModels
             set
             {
                 // Every module gets the new template so its controls can follow the choice. Any
-                // module exception is swallowed, so the selection still changes and the
-                // notification below still fires.
+                // module exception is swallowed, so the other modules still get it, the selection
+                // still changes and the notification below still fires.
                 this.selectedTemplate = value;
                 if (this.selectedTemplate != null)
                 {
@@ -217,7 +217,13 @@ namespace MelraTec.ViewModels
                                 Instance.Modules.Where(x => x is IMelraTecControl);
                             foreach (IMelraTecControl ioInterface in controlAvailable)
                             {
-                                ioInterface.SyncTemplate(SelectedTemplate);
+                                try
+                                {
+                                    ioInterface.SyncTemplate(SelectedTemplate);
+                                }
+                                catch (Exception)
+                                {
+                                }
                             }
                         }
                     }
@@ -450,11 +456,12 @@ namespace MelraTec.ViewModels
                     "Merge error: " + ex.Message,
                     MessageBoxButton.OK,
                     MessageBoxImage.Error);
+                // A booking that was retrieved but failed later is not reported as merged.
+                bfMerge = null;
             }
 
-            // Runs after both success and failure. A failed retrieval leaves bfMerge null and
-            // resets the status to Ready, while a booking that was retrieved but failed later is
-            // still reported as merged.
+            // Runs after both success and failure. A failure leaves bfMerge null and resets the
+            // status to Ready.
             if ((bfMerge == null) || string.IsNullOrEmpty(bfMerge.RecordLocator))
             {
                 Status = string.Format("Ready");
@@ -651,6 +658,7 @@ namespace MelraTec.ViewModels
                         "Transaction in progress please try again!!",
                         MessageBoxButton.OK,
                         MessageBoxImage.Exclamation);
+                    return;
                 }
                 catch (Exception ex)
                 {
@@ -658,9 +666,10 @@ namespace MelraTec.ViewModels
                         "Import error: " + ex.Message,
                         MessageBoxButton.OK,
                         MessageBoxImage.Error);
+                    return;
                 }
 
-                // This runs even after an error was shown, and bf must not be null at this point.
+                // This runs only after an import, and bf must not be null at this point.
                 if (string.IsNullOrEmpty(bf.RecordLocator))
                 {
                     Status = string.Format("Ready");
@@ -687,7 +696,7 @@ namespace MelraTec.ViewModels
 
                 Clipboard.Clear();
                 // The shared file list is filled only for this call and cleared after the message
-                // has been shown.
+                // has been shown, or after a failure.
                 Instance.ClipBoardFileList.Add(pdfGenerator.FileName);
                 Clipboard.SetFileDropList(Instance.ClipBoardFileList);
                 UIHelper.Instance.ShowMessageBox("PDF copied to clipboard!!");
@@ -696,6 +705,7 @@ namespace MelraTec.ViewModels
             catch (Exception exGen)
             {
                 UIHelper.Instance.ShowMessageBox(exGen.Message);
+                Instance.ClipBoardFileList.Clear();
             }
         }
 

@@ -58,6 +58,7 @@ namespace MelraTec.ViewModels
         public void AddItem(PassengerItem item)
         {
             this.PassengerList.Add(item);
+            OnPropertyChanged("PassengerLabel");
         }
     }
 }

@@ -23,6 +23,7 @@ namespace MelraTec.Models.Pdf
 
 			if (Instance.Modules == null)
 				return;
+			FileStream fs = null;
 			try
 			{
 				Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Pdf"));
@@ -33,7 +34,7 @@ namespace MelraTec.Models.Pdf
 
 				Document document = new Document(PageSize.A4);
 
-				FileStream fs = new FileStream(FileName, FileMode.Create);
+				fs = new FileStream(FileName, FileMode.Create);
 
 				PdfWriter writer = PdfWriter.GetInstance(document, fs);
 
@@ -52,6 +53,12 @@ namespace MelraTec.Models.Pdf
 			catch
 			{
 				throw;
+			}
+			finally
+			{
+				// Closing the document leaves its file open, and a module that fails leaves the
+				// document open, so the file is released here.
+				fs?.Dispose();
 			}
 		}
 	}
