@@ -27,16 +27,25 @@ namespace MelraTec.Tests
             Assert.Empty(Instance.ClipBoardFileList);
 
             module.IsSelected = true;
+            var template = module.SelectedTemplate;
+            module.SelectedTemplate = null;
+            Assert.Equal(0, module.ProcessPDFRequest());
+            module.SelectedTemplate = template;
             Assert.Equal(2, module.ProcessPDFRequest());
             var files = Instance.ClipBoardFileList.Cast<string>().ToList();
             Instance.ClipBoardFileList.Clear();
             try
             {
                 Assert.Equal(new[] { "ABC123-SMITH-JOHN MR.pdf", "ABC123-JONES-MARY MS.pdf" }, files.Select(Path.GetFileName));
+                // A receipt's file is released once made, so it can be made again or sent on.
+                File.Open(files[0], FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
                 string smith = Encoding.ASCII.GetString(new PdfReader(files[0]).GetPageContent(1));
                 Assert.Contains("Ticket 1252345678901C1", smith);
                 Assert.Contains("Ticket 0012345678903C2", smith);
                 Assert.DoesNotContain("1252345678902C1", smith);
+
+                // A template whose instruction file is missing is reported, and no receipt is opened.
+                new ETickets.Models.ETicketFactory().GeneratePDF(Path.Combine(TestBooking.BinDir, "Missing.pdf"), tickets[0]);
             }
             finally
             {

@@ -31,6 +31,7 @@ namespace MelraTec.ETickets.Models
                 output = output.Replace(c, '-');
 
             Document doc = null;
+            FileStream fs = null;
             try
             {
                 Directory.CreateDirectory(
@@ -44,7 +45,7 @@ namespace MelraTec.ETickets.Models
                 // record share a file.
                 doc = new Document(PageSize.A4);
                 
-                FileStream fs = new FileStream(output, FileMode.Create);
+                fs = new FileStream(output, FileMode.Create);
                 PdfWriter writer = PdfWriter.GetInstance(doc, fs);
 
                 XmlDocument doc_instructions = new XmlDocument();
@@ -71,9 +72,9 @@ namespace MelraTec.ETickets.Models
                 {
                     UIHelper.Instance.ShowMessageBox("Template Error: margins attribute not formatted correctly or is missing!!");
                 }
-                // If reading the margins failed, margins is null here and this throws into the
-                // outer handler.
-                doc.SetMargins(margins.Left, margins.Right, margins.Top, margins.Bottom);
+                // If reading the margins failed, the document keeps its default margins.
+                if (margins != null)
+                    doc.SetMargins(margins.Left, margins.Right, margins.Top, margins.Bottom);
 
                 if (!doc.IsOpen())
                     doc.Open();
@@ -99,9 +100,12 @@ namespace MelraTec.ETickets.Models
                 UIHelper.Instance.ShowMessageBox("Eticket Template Error: " + ex.Message);
             }
 
-            // Closing the document also ends the PDF; the path is returned even when building
-            // failed.
-            doc.Close();
+            // Closing the document ends the PDF, but leaves its file open, so the file is released
+            // after it, as it is for a document never opened. The path is returned even when
+            // building failed.
+            if (doc != null && doc.IsOpen())
+                doc.Close();
+            fs?.Dispose();
 
             return output;
         }
@@ -189,6 +193,7 @@ namespace MelraTec.ETickets.Models
     public class PdfPageEvent : PdfPageEventHelper
     {
         private string Template { get; set; }
+        private PdfReader Reader { get; set; }
 
         public PdfPageEvent(string template)
         {
@@ -196,9 +201,10 @@ namespace MelraTec.ETickets.Models
         }
         public override void OnStartPage(PdfWriter writer, Document document)
         {
-            PdfReader reader = new PdfReader(Template);
+            // The template is read and imported once, on the first page.
+            Reader = Reader ?? new PdfReader(Template);
             PdfContentByte contentByte = writer.DirectContentUnder;
-            PdfImportedPage page = writer.GetImportedPage(reader, 1);
+            PdfImportedPage page = writer.GetImportedPage(Reader, 1);
             contentByte.AddTemplate(page, 0, 0);
         }
     }

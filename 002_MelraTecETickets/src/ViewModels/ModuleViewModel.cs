@@ -222,11 +222,11 @@ namespace MelraTec.ETickets.ViewModels
 
         /// <summary>
         /// Returns the number of receipts made and adds each file path to the shared clipboard
-        /// list; it returns zero when the control is not selected.
+        /// list; it returns zero when the control is not selected or no template is selected.
         /// </summary>
         public int ProcessPDFRequest()
         {
-            if (!IsSelected)
+            if (!IsSelected || SelectedTemplate == null)
                 return 0;
 
             int count = 0;
@@ -239,8 +239,7 @@ namespace MelraTec.ETickets.ViewModels
                         count++;
 
                         var eticket = new Models.ETicketFactory();
-                        // Requires a selected template; the instruction file is read from the same
-                        // path with ".xml" added.
+                        // The instruction file is read from the template's path with ".xml" added.
                         Instance.ClipBoardFileList.Add(eticket.GeneratePDF(SelectedTemplate.FullName, pax_ticket));
                     }
                 }
