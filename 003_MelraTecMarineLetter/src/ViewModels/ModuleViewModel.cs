@@ -21,6 +21,7 @@ namespace MelraTec.MarineLetter.ViewModels
     public class ModuleViewModel : ViewModelBase
     {
         private ModuleSession Session { get; set; }
+        private FileStream PdfStream { get; set; }
                
         public bool IsMarineLetterEnabled
         {
@@ -228,8 +229,9 @@ namespace MelraTec.MarineLetter.ViewModels
             finally
             {
                 // pdfExportDoc may be null or already closed by CreatePdf; any error from Close is
-                // ignored.
+                // ignored, and the file is released.
                 try { pdfExportDoc.Close(); } catch { }
+                PdfStream?.Dispose();
             }
         }
 
@@ -285,7 +287,7 @@ namespace MelraTec.MarineLetter.ViewModels
 
                 cont.BeginText();
                 // A field key the getters never seeded throws KeyNotFoundException here, which the
-                // catch below shows as a message.
+                // caller shows as a message.
                 text = $"Name: {fields["paxName"]}";
 
                 cont.ShowTextAligned(xmlConfig.GetIntField("PaxName", "align"), text, xmlConfig.GetIntField("PaxName", "xpos"), xmlConfig.GetIntField("PaxName", "ypos"), 0);
@@ -330,15 +332,15 @@ namespace MelraTec.MarineLetter.ViewModels
                     // The file must be closed before it is placed on the clipboard, so the PDF is
                     // complete on disk.
                     document.Close();
+                    PdfStream.Dispose();
                     Instance.ClipBoardFileList.Add(filename);
                     Clipboard.SetFileDropList(Instance.ClipBoardFileList);
                 }
             }
-            catch(Exception ex)
+            catch
             {
-                // Errors after the document is opened are shown, not rethrown, so callers see no
-                // failure.
-                UIHelper.Instance.ShowMessageBox(ex.Message); 
+                // Errors after the document is opened go to the caller, which shows them.
+                throw;
             }
         }
 
@@ -368,10 +370,9 @@ namespace MelraTec.MarineLetter.ViewModels
 
                 fileName = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Pdf", fileName + ".pdf");
                 document = new Document(PageSize.A4);
-                // The stream is not disposed here; closing the document through the writer closes
-                // it.
-                FileStream fs = new FileStream(fileName, FileMode.Create);
-                return PdfWriter.GetInstance(document, fs);
+                // Closing the document leaves the stream open, so it is kept to be released after.
+                PdfStream = new FileStream(fileName, FileMode.Create);
+                return PdfWriter.GetInstance(document, PdfStream);
             }
             catch { throw; }
         }
@@ -414,8 +415,9 @@ namespace MelraTec.MarineLetter.ViewModels
             {
                 // Each block is wrapped separately so a booking without passengers or air segments
                 // still fills the other fields.
-                var pax = Instance.BookingData.SelectedPassengers.First() as PassengerItem;
-                PaxName = $"{pax.LastName}/{pax.FirstName}";
+                var pax = Instance.BookingData.SelectedPassengers.FirstOrDefault() as PassengerItem;
+                if (pax != null)
+                    PaxName = $"{pax.LastName}/{pax.FirstName}";
                 // Only exact AirSegment types count; subclasses are skipped by the type
                 // comparison.
                 ExtendedAirSegment firstAir = Instance.BookingData.SelectedSegments.Where(x => ((x as ExtendedSegment).Segment).GetType() == typeof(AirSegment)).FirstOrDefault() as ExtendedAirSegment;
