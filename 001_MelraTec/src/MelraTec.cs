@@ -123,7 +123,7 @@ namespace MelraTec
             Instance.ConfigFileService = new ConfigFileService();
             Instance.Modules = new List<object>();
 
-            string executingPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location); ;
+            string executingPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             
 
             try
@@ -176,7 +176,7 @@ namespace MelraTec
                 {
                     // For example, with AgeOfFiles 5 at 10:00, files created before 09:55 are
                     // deleted.
-                    if (File.GetCreationTime(f) < DateTime.Now.AddMinutes(Convert.ToDouble(0 - Instance.ConfigFileService.GetConfigItem("AutoPurge", "AgeOfFiles", 5))))
+                    if (File.GetCreationTime(f) < DateTime.Now.AddMinutes(-Instance.ConfigFileService.GetConfigItem("AutoPurge", "AgeOfFiles", 5)))
                     {
                         File.Delete(f);
                     }

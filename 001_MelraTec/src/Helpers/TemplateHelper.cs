@@ -22,10 +22,10 @@ namespace MelraTec.Helpers
 		{
 
 			List<FileInfo> templatefiles = new List<FileInfo>();
-			string AssamblyLocation = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+			string assemblyLocation = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 			try
 			{
-				templatefiles = GetTemplates(Path.Combine(AssamblyLocation + @"\Templates"), format);
+				templatefiles = GetTemplates(Path.Combine(assemblyLocation + @"\Templates"), format);
 
 				templatefiles.AddRange(GetTemplates(
 					config.GetConfigItem("Options", "SharedTemplateDir", string.Empty),format));

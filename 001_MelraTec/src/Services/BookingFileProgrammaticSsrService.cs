@@ -11,7 +11,7 @@ namespace MelraTec.Services
     {
         public void GetData(SSRRemarkItem item)
         {
-            SqlCeConnection sqlEditorViewModel = null;
+            SqlCeConnection connection = null;
 
             try
             {
@@ -27,21 +27,16 @@ namespace MelraTec.Services
                                             @"cache",
                                             @"Traveldata.sdf"
                                         });
-                
-                using (SqlCeCommand cmd = new SqlCeCommand())
-                {
-                    string dbpath = Path.Combine(travelDataCacheFilePath);
-                    sqlEditorViewModel = new SqlCeConnection("datasource=" + dbpath);
-                }
 
-                sqlEditorViewModel.Open();
+                connection = new SqlCeConnection("datasource=" + travelDataCacheFilePath);
+                connection.Open();
 
                 using (SqlCeCommand cmd = new SqlCeCommand())
                 {
-                    var index = gdsConnection == Gds.Apollo ? "V" : "G";
-                    cmd.Connection = sqlEditorViewModel;
+                    var coreSystem = gdsConnection == Gds.Apollo ? "V" : "G";
+                    cmd.Connection = connection;
                     cmd.CommandText = "SELECT * from SpecialServiceRequests WHERE CoreSystem= @GdsSys AND Code = @Code";
-                    cmd.Parameters.AddWithValue("@GdsSys", index);
+                    cmd.Parameters.AddWithValue("@GdsSys", coreSystem);
                     cmd.Parameters.AddWithValue("@Code", item.BookingFileRemark.Code);
                     cmd.Prepare();
 
@@ -61,7 +56,7 @@ namespace MelraTec.Services
             }
             finally
             {
-                sqlEditorViewModel?.Dispose();
+                connection?.Dispose();
             }
         }
     }

@@ -69,19 +69,19 @@ namespace MelraTec.ViewModels
                 // name exactly, for example "HTML" gives "GenerateHTML".
                 IEnumerable<object> controlAvailable =
                     Instance.Modules.Where(x => x is IMelraTecControl);
-                foreach (IMelraTecControl ioInterface in controlAvailable)
+                foreach (IMelraTecControl controlModule in controlAvailable)
                 {
                     try
                     {
-                        if (ioInterface.GetType()
+                        if (controlModule.GetType()
                                 .GetMethod("Generate" + Instance.SelectedFormat)
                             != null)
                         {
-                            ioInterface.ShowControl(true);
+                            controlModule.ShowControl(true);
                         }
                         else
                         {
-                            ioInterface.ShowControl(false);
+                            controlModule.ShowControl(false);
                         }
                     }
                     catch (Exception ex)
@@ -215,11 +215,11 @@ namespace MelraTec.ViewModels
                         {
                             IEnumerable<object> controlAvailable =
                                 Instance.Modules.Where(x => x is IMelraTecControl);
-                            foreach (IMelraTecControl ioInterface in controlAvailable)
+                            foreach (IMelraTecControl controlModule in controlAvailable)
                             {
                                 try
                                 {
-                                    ioInterface.SyncTemplate(SelectedTemplate);
+                                    controlModule.SyncTemplate(SelectedTemplate);
                                 }
                                 catch (Exception)
                                 {
@@ -433,9 +433,9 @@ namespace MelraTec.ViewModels
 
                 IEnumerable<object> controlAvailable = Instance.Modules
                     .Where(x => x is IMelraTecControl);
-                foreach (IMelraTecControl iimelratec in controlAvailable)
+                foreach (IMelraTecControl controlModule in controlAvailable)
                 {
-                    iimelratec.UpdateControl();
+                    controlModule.UpdateControl();
                 }
 
                 // Leaves merge mode, which collapses the merge indicator through CheckMerge.
@@ -477,9 +477,9 @@ namespace MelraTec.ViewModels
 
             IEnumerable<object> controlAvailable =
                 Instance.Modules.Where(x => x is IMelraTecControl);
-            foreach (IMelraTecControl ioInterface in controlAvailable)
+            foreach (IMelraTecControl controlModule in controlAvailable)
             {
-                ioInterface.UpdateControl();
+                controlModule.UpdateControl();
             }
 
             // Templates are reloaded each time the screen is shown, so files added while the
@@ -505,10 +505,6 @@ namespace MelraTec.ViewModels
                         Path.GetFileNameWithoutExtension(x.FullName).ToLower()
                         == Instance.BookingData.ImportedTemplateName.ToLower()))
                     {
-                        string templateSettings = Instance.ConfigFileService.GetConfigItem(
-                            "Options",
-                            "TemplateDIRegex",
-                            string.Empty);
                         // When HideTemplatePrompt is set, the imported template is applied
                         // silently. Otherwise the agent is asked, and answering No falls through
                         // to the default template.
@@ -757,11 +753,11 @@ namespace MelraTec.ViewModels
             {
                 IEnumerable<object> controlAvailable =
                     Instance.Modules.Where(x => x is IMelraTecControl);
-                foreach (IMelraTecControl ioInterface in controlAvailable)
+                foreach (IMelraTecControl controlModule in controlAvailable)
                 {
                     try
                     {
-                        availableControls.AddRange(ioInterface.RegisterControls());
+                        availableControls.AddRange(controlModule.RegisterControls());
                     }
                     catch (Exception ex)
                     {
