@@ -93,7 +93,7 @@ namespace MelraTec.Modules
             try
             {
                 PdfPageMargins margins = new PdfPageMargins();
-                var ElementMargins = node.Attributes["Margins"].Value.ToString().Split(',');
+                var ElementMargins = node.Attributes["Margins"].Value.Split(',');
                 margins.Left = float.Parse(ElementMargins[0]);
                 margins.Top = float.Parse(ElementMargins[1]);
                 margins.Right = float.Parse(ElementMargins[2]);

@@ -123,7 +123,7 @@ namespace MelraTec.ETickets.Models
             try
             {
                 PdfPageMargins returnValue = new PdfPageMargins();
-                var margins = node.Attributes["Margins"].Value.ToString().Split(',');
+                var margins = node.Attributes["Margins"].Value.Split(',');
 
                 returnValue.Left = float.Parse(margins[0]);
                 returnValue.Top = float.Parse(margins[1]);

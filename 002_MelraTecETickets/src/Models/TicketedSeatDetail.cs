@@ -22,7 +22,7 @@ namespace MelraTec.ETickets.Models
             {
                 // Seats for this passenger on this segment only; Segment must be set or this
                 // throws.
-                return BookingFile.SeatAllocations.Where(x => x.Segment == (Segment as ExtendedSegment).Segment && x.Passenger == Passenger).ToList();
+                return BookingFile.SeatAllocations.Where(x => x.Segment == Segment.Segment && x.Passenger == Passenger).ToList();
             }
         }
         #endregion
@@ -39,7 +39,7 @@ namespace MelraTec.ETickets.Models
             get
             {
                 // Only remarks that are selected and tied to this segment.
-                return (Instance.BookingData.AssocRemarkFields.Where(x => x.IsSelected && (x as AssocRemarkItem).Segment == (Segment as ExtendedSegment).Segment).OfType<AssocRemarkItem>()).ToList();
+                return (Instance.BookingData.AssocRemarkFields.Where(x => x.IsSelected && (x as AssocRemarkItem).Segment == Segment.Segment).OfType<AssocRemarkItem>()).ToList();
             }
         }
 
@@ -50,7 +50,7 @@ namespace MelraTec.ETickets.Models
             {
                 // Takes the first locator for this segment or one not tied to any segment,
                 // whichever comes first in the list.
-                return BookingFile.VendorLocators.FirstOrDefault(x => x.AirSegment == (Segment as ExtendedSegment).Segment as AirSegment || x.AirSegment == null);
+                return BookingFile.VendorLocators.FirstOrDefault(x => x.AirSegment == Segment.Segment as AirSegment || x.AirSegment == null);
             }
         }
         #endregion

@@ -88,9 +88,7 @@ namespace MelraTec.ETickets.ViewModels
         {
             get
             {
-                // Assigning null when it is null has no effect; this simply returns the stored
-                // template.
-                return Session.SelectedTemplate ?? (Session.SelectedTemplate = null);
+                return Session.SelectedTemplate;
             }
             set
             {
@@ -108,21 +106,19 @@ namespace MelraTec.ETickets.ViewModels
         {
             this.Session = new ModuleSession();
 
-            // Local list that shadows the Templates property until it is copied into the
-            // observable collection below.
-            List<FileInfo> Templates = new List<FileInfo>();
+            List<FileInfo> templates = new List<FileInfo>();
 
             var exePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
             try
             {
-                Templates = TemplateHelper.GetTemplates(Path.Combine(exePath, "Templates", "ETicket"), "pdf");
+                templates = TemplateHelper.GetTemplates(Path.Combine(exePath, "Templates", "ETicket"), "pdf");
 
                 // Templates from the shared folder set in config are added to the local ones, and
                 // the whole set is sorted by file name.
-                Templates.AddRange(TemplateHelper.GetTemplates(Instance.ConfigFileService.GetConfigItem("ETicket", "SharedTemplateDir", string.Empty), "pdf"));
+                templates.AddRange(TemplateHelper.GetTemplates(Instance.ConfigFileService.GetConfigItem("ETicket", "SharedTemplateDir", string.Empty), "pdf"));
 
-                this.Templates = new ObservableCollection<FileInfo>(Templates.OrderBy(a => a.Name));
+                this.Templates = new ObservableCollection<FileInfo>(templates.OrderBy(a => a.Name));
 
                 // Any failure while loading templates is swallowed, leaving Templates null and no
                 // template selected.
@@ -210,10 +206,10 @@ namespace MelraTec.ETickets.ViewModels
 
             if (this.Templates != null)
             {
-                FileInfo noTemplate = this.Templates.FirstOrDefault(x => Path.GetFileNameWithoutExtension(x.FullName).ToLower() == itinTemplate);
-                if (noTemplate != null)
+                FileInfo matchingTemplate = this.Templates.FirstOrDefault(x => Path.GetFileNameWithoutExtension(x.FullName).ToLower() == itinTemplate);
+                if (matchingTemplate != null)
                 {
-                    this.SelectedTemplate = noTemplate;
+                    this.SelectedTemplate = matchingTemplate;
                     OnPropertyChanged("SelectedTemplate");
                 }
             }

@@ -20,7 +20,7 @@ namespace MelraTec.MarineLetter.Models
         {
             try
             {
-                return XmlDoc.SelectSingleNode("/template").Attributes[attrName].Value.ToString();
+                return XmlDoc.SelectSingleNode("/template").Attributes[attrName].Value;
             }
             catch(Exception)
             {
@@ -34,7 +34,7 @@ namespace MelraTec.MarineLetter.Models
             {
                 // Convert.ToInt16 limits values to -32768..32767; larger or non-numeric text
                 // throws.
-                return Convert.ToInt16(XmlDoc.SelectSingleNode("/template").Attributes[attrName].Value.ToString());
+                return Convert.ToInt16(XmlDoc.SelectSingleNode("/template").Attributes[attrName].Value);
             }
             catch (Exception)
             {
@@ -48,7 +48,7 @@ namespace MelraTec.MarineLetter.Models
             {
                 // The field name is put into the XPath as it is; a missing field or attribute
                 // gives a NullReferenceException.
-                return XmlDoc.SelectSingleNode("/template/field[@name='" + fieldName + "']").Attributes[attrName].Value.ToString();
+                return XmlDoc.SelectSingleNode("/template/field[@name='" + fieldName + "']").Attributes[attrName].Value;
             }
             catch (Exception)
             {
@@ -60,7 +60,7 @@ namespace MelraTec.MarineLetter.Models
         {
             try
             {
-                return Convert.ToInt16(XmlDoc.SelectSingleNode("/template/field[@name='" + fieldName + "']").Attributes[attrName].Value.ToString());
+                return Convert.ToInt16(XmlDoc.SelectSingleNode("/template/field[@name='" + fieldName + "']").Attributes[attrName].Value);
             }
             catch (Exception)
             {

@@ -171,7 +171,7 @@ namespace MelraTec.MarineLetter.ViewModels
         {
             // Returns the selected template or null; null makes CreatePdf fail when it builds the
             // XML path.
-            get => Session.SelectedTemplate ?? (Session.SelectedTemplate = null);
+            get => Session.SelectedTemplate;
             set => Session.SelectedTemplate = value;
         }
 
@@ -184,8 +184,7 @@ namespace MelraTec.MarineLetter.ViewModels
                 {
                     fillDataButton = new RelayCommand(x =>
                     {
-                        FillData()
-                            ;
+                        FillData();
                     });
                 }
                 return fillDataButton;
@@ -422,7 +421,7 @@ namespace MelraTec.MarineLetter.ViewModels
                 // comparison.
                 ExtendedAirSegment firstAir = Instance.BookingData.SelectedSegments.Where(x => ((x as ExtendedSegment).Segment).GetType() == typeof(AirSegment)).FirstOrDefault() as ExtendedAirSegment;
                 // Example: 5 Mar 2024 becomes "Tue 5 Mar 2024".
-                DateOfTravel = ((ExtendedSegment)firstAir).Segment.StartDateTime.ToString("ddd d MMM yyyy");
+                DateOfTravel = firstAir.Segment.StartDateTime.ToString("ddd d MMM yyyy");
             }
             catch { }
             
@@ -442,9 +441,9 @@ namespace MelraTec.MarineLetter.ViewModels
             {
                 try
                 {
-                    if (((object)s.Segment).GetType() == typeof(AirSegment))
+                    if (s.Segment.GetType() == typeof(AirSegment))
                     {
-                        AirSegment air = ((object)s.Segment) as AirSegment;
+                        AirSegment air = s.Segment as AirSegment;
 
                         // Destination is the first air segment without a connection, i.e. where
                         // the first journey ends.
